@@ -289,8 +289,8 @@ namespace UnityEngine
 						far = Math.Abs(start[i]) > half ? float.NegativeInfinity : far;
 						continue;
 					}
-					float enter = Math.Min((-half - start[i]) / way[i], (half - start[i]) / way[i]);
-					far = Math.Min(far, Math.Max((-half - start[i]) / way[i], (half - start[i]) / way[i]));
+					float low = (-half - start[i]) / way[i], high = (half - start[i]) / way[i], enter = Math.Min(low, high);
+					far = Math.Min(far, Math.Max(low, high));
 					if (enter > near)
 					{
 						near = enter;
@@ -318,9 +318,12 @@ namespace UnityEngine
 				body.force = new Vector3();
 				body.transform.position += body.velocity * dt;
 				SphereCollider sphere = body.gameObject.GetComponent<SphereCollider>();
-				foreach (BoxCollider box in sphere == null ? Enumerable.Empty<BoxCollider>() : Boxes())
+				if (sphere != null)
 				{
-					Collide(body, sphere.radius, box);
+					foreach (BoxCollider box in Boxes())
+					{
+						Collide(body, sphere.radius, box);
+					}
 				}
 			}
 		}
