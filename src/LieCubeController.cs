@@ -87,11 +87,13 @@ public class LieCubeController : MonoBehaviour
         cur_action = 0;
         begin_game = false;
         lie_count = 0;
+        lie_chain = 0;
     }
 
     public void restartGame()
     {
         start_time = Time.time;
+        cur_action = 0;
         // Each axis is zeroed on its own and written back before the next is read. Zeroing x, y
         // and z of a quaternion this way leaves w, so the result is not an identity rotation built
         // from Euler angles.
@@ -171,7 +173,6 @@ public class LieCubeController : MonoBehaviour
         if (RuntimeServices.EqualityOperator(RuntimeServices.GetSlice(turn_data, string.Empty, new object[] { 3 }), 1) && !RuntimeServices.ToBool(RuntimeServices.GetProperty(myGamePlayer, "gameFail")))
         {
             lie_count = RuntimeServices.InvokeBinaryOperator("op_Addition", lie_count, 1);
-            // lie_chain is never set in Start, so the first addition works on an unset value.
             lie_chain = RuntimeServices.InvokeBinaryOperator("op_Addition", lie_chain, 1);
             // The threshold grows with consecutive lies. With a chain of 1, 2, 3 it rises by
             // Round(0.5)=0, Round(1)=1 and Round(1.5)=2, because Mathf.Round rounds halves to
@@ -227,8 +228,8 @@ public class LieCubeController : MonoBehaviour
         // getAxisName returns nothing for axes other than 1 and 2, so such actions get no axis
         // prefix.
         description = RuntimeServices.InvokeBinaryOperator("op_Addition", description, getAxisName(RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 1 })));
-        // The text reads "<angle> degrees <rate>fast", with no space before "fast".
-        description = RuntimeServices.InvokeBinaryOperator("op_Addition", description, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 0 }), " degrees "), RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 2 })), "fast"));
+        // The text reads "<angle> degrees <rate> fast".
+        description = RuntimeServices.InvokeBinaryOperator("op_Addition", description, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 0 }), " degrees "), RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 2 })), " fast"));
         return description;
     }
 

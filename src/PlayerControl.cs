@@ -192,7 +192,7 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 			this.hit = global::UnityEngine.Physics.RaycastAll( new global::UnityEngine.Vector3(position.x, (float)(position.y + 1), position.z), ((global::UnityEngine.Vector3)(-global::UnityEngine.Vector3.up)), ((float)(4)) );
 			// Ground steeper than slide_angle (60 degrees) sets slide, which blocks forward force
 			// so the ball slides instead of climbing.
-			if( this.hit[ 0 ].distance > 0 )
+			if( ( this.hit.Length > 0 && this.hit[ 0 ].distance > 0 ) )
 			{
 				if( global::UnityEngine.Vector3.Angle( this.hit[ 0 ].normal, global::UnityEngine.Vector3.up ) > this.slide_angle )
 				{
@@ -202,8 +202,8 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 				else
 				{
 					this.slide = 0;
+					((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.freezeRotation = true;
 				}
-				((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.freezeRotation = true;
 				// Zeroes the x, y and z quaternion parts one at a time, each written back before
 				// the next read.
 				global::UnityEngine.Quaternion rotationX = ((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.rotation;
@@ -218,7 +218,7 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 			}
 			// Force is applied only on gentle ground when the hit lies 0.5 to 1.5 below the ray
 			// origin, i.e. the ball is roughly resting on a surface.
-			if( ( global::Boo.Lang.Runtime.RuntimeServices.ToBool( global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_LessThan", ((object)(this.slide)), ((object)(1)) ) ) && ( this.hit[ 0 ].distance < 1.5 && this.hit[ 0 ].distance > 0.5 ) ))
+			if( ( global::Boo.Lang.Runtime.RuntimeServices.ToBool( global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_LessThan", ((object)(this.slide)), ((object)(1)) ) ) && ( this.hit.Length > 0 && this.hit[ 0 ].distance < 1.5 && this.hit[ 0 ].distance > 0.5 ) ))
 			{
 				moveForce = new global::UnityEngine.Vector3((float)(stepSpeed * -1 * global::UnityEngine.Mathf.Sin(yaw)), (float)(0), (float)(stepSpeed * -1 * global::UnityEngine.Mathf.Cos(yaw)));
 			}
@@ -227,19 +227,22 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 		{
 			position = ((global::UnityEngine.Component)(this)).transform.position;
 			this.hit = global::UnityEngine.Physics.RaycastAll( new global::UnityEngine.Vector3(position.x, (float)(position.y + 1), position.z), ((global::UnityEngine.Vector3)(-global::UnityEngine.Vector3.up)), ((float)(4)) );
-			if( this.hit[ 0 ].distance > 0 )
+			if( ( this.hit.Length > 0 && this.hit[ 0 ].distance > 0 ) )
 			{
 				// Side axis is perpendicular both to the ball's position from the origin and to
 				// the ground normal, so turning pushes across the line toward the centre.
 				sideAxis = global::UnityEngine.Vector3.Cross( new global::UnityEngine.Vector3(position.x, position.y, position.z), this.hit[ 0 ].normal );
 				sideAxis.Normalize();
 			}
-			if( ( this.hit[ 0 ].distance < 1.5 && this.hit[ 0 ].distance > 0.5 ) )
+			if( ( this.hit.Length > 0 && this.hit[ 0 ].distance < 1.5 && this.hit[ 0 ].distance > 0.5 ) )
 			{
 				// x is scaled by 45 and y and z by 35; y is later dropped from the total.
 				turnForce = new global::UnityEngine.Vector3((float)(turnAmount * 45 * sideAxis.x), (float)(turnAmount * 35 * sideAxis.y), (float)(turnAmount * 35 * sideAxis.z));
 			}
-			global::UnityEngine.Debug.Log( global::Boo.Lang.Runtime.RuntimeServices.op_Addition( "dist ", ((object)(this.hit[ 0 ].distance)) ) );
+			if( this.hit.Length > 0 )
+			{
+				global::UnityEngine.Debug.Log( global::Boo.Lang.Runtime.RuntimeServices.op_Addition( "dist ", ((object)(this.hit[ 0 ].distance)) ) );
+			}
 		}
 		// Vertical parts of both forces are dropped so input never lifts the ball; the sum is then
 		// scaled by 7, e.g. a full forward push of 14 becomes 98.

@@ -98,12 +98,14 @@ public class WorldControl : MonoBehaviour
 		begin_game = false;
 		show_help = false;
 		lie_count = 0;
+		lie_chain = 0;
 	}
 
 	public void restartGame()
 	{
 		start_time = Time.time;
 		lie_count = 0;
+		cur_action = 0;
 		// Each component is zeroed on a fresh copy read back from transform.rotation, because a
 		// Quaternion is a value type and must be reassigned to take effect.
 		Quaternion transform_rotation = transform.rotation;
@@ -240,9 +242,9 @@ public class WorldControl : MonoBehaviour
 	public string parseAction()
 	{
 		string obj = string.Empty;
-		// The queue is walked reversed while each entry is prepended, so the text ends in queue
-		// order.
-		object obj1 = RuntimeServices.Invoke(RuntimeServices.GetProperty(myGameActions, "actionList_queue"), "reverse", new object[0]);
+		// The queue holds the newest action first and each entry is prepended, so the text lists
+		// the actions in the order they run.
+		object obj1 = RuntimeServices.GetProperty(myGameActions, "actionList_queue");
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(obj1);
 		while (enumerator.MoveNext())
 		{

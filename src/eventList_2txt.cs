@@ -23,7 +23,7 @@ public class eventList_2txt : MonoBehaviour
 		// Slot 1 of an action is its axis code, slot 0 the remaining degrees and slot 2 the signed
 		// speed.
 		result = (string)result + getAxisName(RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 1 }));
-		result = (string)result + RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 0 }) + " degrees " + RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 2 }) + "fast";
+		result = (string)result + RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 0 }) + " degrees " + RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 2 }) + " fast";
 		return result;
 	}
 

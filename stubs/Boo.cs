@@ -72,9 +72,9 @@ namespace Boo.Lang.Runtime
 			{
 				return string.Concat(lhs, rhs);
 			}
-			if ((lhs == null || IsNumber(lhs)) && (rhs == null || IsNumber(rhs)))
+			if (IsNumber(lhs) && IsNumber(rhs))
 			{
-				return Arithmetic(operatorName, lhs ?? 0, rhs ?? 0);
+				return Arithmetic(operatorName, lhs, rhs);
 			}
 			return Call(null, operatorName, new[] { lhs, rhs }, lhs.GetType().GetMethods().Concat(rhs.GetType().GetMethods()));
 		}

@@ -40,15 +40,6 @@ namespace UnityScript.Lang
 			RemoveAt(Count - 1);
 			return last;
 		}
-
-		// A reversed copy: the array's own order stays.
-		public Array reverse()
-		{
-			var result = new Array();
-			result.AddRange(this);
-			result.Reverse();
-			return result;
-		}
 	}
 
 	public static class UnityRuntimeServices

@@ -57,7 +57,7 @@ public class GameTests
 		string shown = Play("click Begin Game", "wait 1");
 		Assert.Equal(5, Queued.length);
 		Assert.Equal(94, Queue.lie_threshold);
-		string listed = string.Concat(Queued.Cast<Array>().Select(a => "[" + ((int)a[1] == 1 ? "X" : "Z") + "-Axis: " + a[0] + " degrees.]  "));
+		string listed = string.Concat(Queued.Cast<Array>().Reverse().Select(a => "[" + ((int)a[1] == 1 ? "X" : "Z") + "-Axis: " + a[0] + " degrees.]  "));
 		Assert.Contains("TextField: Upcoming Actions:\\n" + listed + "\n", shown);
 		foreach (Array action in Queued)
 		{
@@ -128,6 +128,13 @@ public class GameTests
 		Play("up 2");
 		Assert.Equal(1, Marble.slide);
 		Assert.Equal(0, body.velocity.x + body.velocity.z);
+		// In the air the ray down finds nothing, and the keys push nothing and throw nothing.
+		var log = new System.IO.StringWriter();
+		Console.SetError(log);
+		Marble.transform.position = new Vector3(0, 20, 0);
+		Play("up+left 1");
+		Console.SetError(new System.IO.StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	[Fact]
@@ -181,7 +188,7 @@ public class GameTests
 		var action = (Array)Queue.viewAction(0);
 		Assert.Same(Queued[0], action);
 		var list = (eventList_2txt)GameObject.Find("eventList").GetComponent("eventList_2txt");
-		Assert.Equal(((int)action[1] == 1 ? "X" : "Z") + " axis: " + action[0] + " degrees " + action[2] + "fast", list.parseAction(action));
+		Assert.Equal(((int)action[1] == 1 ? "X" : "Z") + " axis: " + action[0] + " degrees " + action[2] + " fast", list.parseAction(action));
 		Assert.Equal(0, Queue.viewAction(5));
 		Assert.Equal(0, Queue.viewAction(-1));
 	}
