@@ -129,11 +129,12 @@ public class GameTests
 		Assert.Equal(1, Marble.slide);
 		Assert.Equal(0, body.velocity.x + body.velocity.z);
 		// In the air the ray down finds nothing, and the keys push nothing and throw nothing.
+		System.IO.TextWriter error = Console.Error;
 		var log = new System.IO.StringWriter();
 		Console.SetError(log);
 		Marble.transform.position = new Vector3(0, 20, 0);
 		Play("up+left 1");
-		Console.SetError(new System.IO.StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+		Console.SetError(error);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
