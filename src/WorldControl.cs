@@ -52,8 +52,7 @@ public class WorldControl : MonoBehaviour
 			}
 			if (GUI.Button(new Rect((float)35, (float)120, (float)180, (float)50), "Help and Credits"))
 			{
-				object obj = show_help;
-				show_help = !RuntimeServices.ToBool(obj);
+				show_help = !RuntimeServices.ToBool(show_help);
 			}
 			if (GUI.Button(new Rect((float)35, (float)200, (float)180, (float)50), "Exit"))
 			{
@@ -172,21 +171,21 @@ public class WorldControl : MonoBehaviour
 		{
 			transform.Rotate((float)0, (float)2, (float)0);
 		}
-		yield return new WaitForSeconds((float)0.0500000007451153);
+		yield return new WaitForSeconds(0.05f);
 	}
 
 	public object getStartTime()
 	{
-		object obj;
+		object result;
 		if (RuntimeServices.ToBool(start_time))
 		{
-			obj = start_time;
+			result = start_time;
 		}
 		else
 		{
-			obj = 0;
+			result = 0;
 		}
-		return obj;
+		return result;
 	}
 
 	public object executeAction(object turn_data)
@@ -241,38 +240,35 @@ public class WorldControl : MonoBehaviour
 
 	public string parseAction()
 	{
-		string obj = string.Empty;
+		string text = string.Empty;
 		// The queue holds the newest action first and each entry is prepended, so the text lists
 		// the actions in the order they run.
-		object obj1 = RuntimeServices.GetProperty(myGameActions, "actionList_queue");
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(obj1);
+		object queue = RuntimeServices.GetProperty(myGameActions, "actionList_queue");
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(queue);
 		while (enumerator.MoveNext())
 		{
-			object obj2 = enumerator.Current;
-			string str = obj;
-			obj = "[" + getAxisName(RuntimeServices.GetSlice(obj2, string.Empty, new object[] { 1 })) + RuntimeServices.GetSlice(obj2, string.Empty, new object[] { 0 }) + " degrees.]  " + str;
+			object action = enumerator.Current;
+			text = "[" + getAxisName(RuntimeServices.GetSlice(action, string.Empty, new object[] { 1 })) + RuntimeServices.GetSlice(action, string.Empty, new object[] { 0 }) + " degrees.]  " + text;
 		}
-		object obj3 = obj;
-		obj = "Upcoming Actions:\n" + obj3;
-		return obj;
+		text = "Upcoming Actions:\n" + text;
+		return text;
 	}
 
 	public object getAxisName(object thisAxis)
 	{
-		object obj = null;
-		object x = thisAxis;
-		if (RuntimeServices.EqualityOperator(x, 1))
+		object axisName = null;
+		if (RuntimeServices.EqualityOperator(thisAxis, 1))
 		{
 			// Only codes 1 and 2 are named; any other code yields null, which concatenates as
 			// nothing.
-			obj = "X-Axis: ";
+			axisName = "X-Axis: ";
 		}
 		else
-			if (RuntimeServices.EqualityOperator(x, 2))
+			if (RuntimeServices.EqualityOperator(thisAxis, 2))
 		{
-			obj = "Z-Axis: ";
+			axisName = "Z-Axis: ";
 		}
-		return obj;
+		return axisName;
 	}
 
 	public void Main()
