@@ -223,8 +223,7 @@ public class LieCubeController : MonoBehaviour
 
     public object parseAction(object thisAction)
     {
-        object description = null;
-        description = string.Empty;
+        object description = string.Empty;
         // getAxisName returns nothing for axes other than 1 and 2, so such actions get no axis
         // prefix.
         description = RuntimeServices.InvokeBinaryOperator("op_Addition", description, getAxisName(RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 1 })));
@@ -236,14 +235,13 @@ public class LieCubeController : MonoBehaviour
     public object getAxisName(object thisAxis)
     {
         object axisName = null;
-        object axis = thisAxis;
-        if (RuntimeServices.EqualityOperator(axis, 1))
+        if (RuntimeServices.EqualityOperator(thisAxis, 1))
         {
             axisName = "X axis: ";
         }
         else
         {
-            if (RuntimeServices.EqualityOperator(axis, 2))
+            if (RuntimeServices.EqualityOperator(thisAxis, 2))
             {
                 axisName = "Z axis: ";
             }
@@ -258,10 +256,10 @@ public class LieCubeController : MonoBehaviour
         
         internal LieCubeController Owner;
 
-        public WorldRotator(object angle, LieCubeController self_)
+        public WorldRotator(object angle, LieCubeController owner)
         {
             Angle = angle;
-            Owner = self_;
+            Owner = owner;
         }
 
         public override IEnumerator<WaitForSeconds> GetEnumerator()
@@ -276,10 +274,10 @@ public class LieCubeController : MonoBehaviour
             
             internal LieCubeController Owner;
 
-            public WorldRotatorIterator(object angle, LieCubeController self_)
+            public WorldRotatorIterator(object angle, LieCubeController owner)
             {
                 Angle = angle;
-                Owner = self_;
+                Owner = owner;
             }
 
             public override bool MoveNext()
@@ -292,7 +290,7 @@ public class LieCubeController : MonoBehaviour
                     case 1:
                         break;
                     case 2:
-                        Yield(1, (WaitForSeconds)null);
+                        Yield(1, null);
                         break;
                     default:
                         // Each run turns by 2 degrees about Y, with the sign taken from Angle. An
@@ -323,9 +321,9 @@ public class LieCubeController : MonoBehaviour
     {
         internal LieCubeController Owner;
 
-        public EnvironmentUpdater(LieCubeController self_)
+        public EnvironmentUpdater(LieCubeController owner)
         {
-            Owner = self_;
+            Owner = owner;
         }
 
         public override IEnumerator<Coroutine> GetEnumerator()
@@ -338,9 +336,9 @@ public class LieCubeController : MonoBehaviour
         {
             internal LieCubeController Owner;
 
-            public EnvironmentUpdaterIterator(LieCubeController self_)
+            public EnvironmentUpdaterIterator(LieCubeController owner)
             {
-                Owner = self_;
+                Owner = owner;
             }
 
             public override bool MoveNext()
@@ -352,7 +350,7 @@ public class LieCubeController : MonoBehaviour
                         break;
                     case 2:
                     case 3:
-                        Yield(1, (Coroutine)null);
+                        Yield(1, null);
                         break;
                     default:
                         // One call rotates at most once. Left wins over right when both are held,
@@ -360,15 +358,15 @@ public class LieCubeController : MonoBehaviour
                         if (Input.GetKey("left"))
                         {
                             // Left passes +1, which turns positive about Y. Right passes -1.
-                            result = Yield(2, Owner.StartCoroutine_Auto(Owner.RotateWorld((object)1)));
+                            result = Yield(2, Owner.StartCoroutine_Auto(Owner.RotateWorld(1)));
                         }
                         else if (Input.GetKey("right"))
                         {
-                            result = Yield(3, Owner.StartCoroutine_Auto(Owner.RotateWorld((object)(-1))));
+                            result = Yield(3, Owner.StartCoroutine_Auto(Owner.RotateWorld(-1)));
                         }
                         else
                         {
-                            Yield(1, (Coroutine)null);
+                            Yield(1, null);
                         }
                         break;
                 }
