@@ -18,8 +18,7 @@ public class eventList_2txt : MonoBehaviour
 
 	public object parseAction(object thisAction)
 	{
-		object result = null;
-		result = string.Empty;
+		object result = string.Empty;
 		// Slot 1 of an action is its axis code, slot 0 the remaining degrees and slot 2 the signed
 		// speed.
 		result = (string)result + getAxisName(RuntimeServices.GetSlice(thisAction, string.Empty, new object[] { 1 }));
@@ -30,15 +29,14 @@ public class eventList_2txt : MonoBehaviour
 	public object getAxisName(object thisAxis)
 	{
 		object result = null;
-		object obj = thisAxis;
 		// Only codes 1 and 2 are named; any other code leaves the result null, which concatenates
 		// as nothing.
-		if (RuntimeServices.EqualityOperator(obj, 1))
+		if (RuntimeServices.EqualityOperator(thisAxis, 1))
 		{
 			result = "X axis: ";
 		}
 		else
-			if (RuntimeServices.EqualityOperator(obj, 2))
+			if (RuntimeServices.EqualityOperator(thisAxis, 2))
 		{
 			result = "Z axis: ";
 		}
