@@ -40,21 +40,21 @@ public class PlayerCamera : UnityEngine.MonoBehaviour
 			delta_pos = global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(max_width_control+20)), delta_pos);
 		else
 			delta_pos = global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(ball_pos.magnitude+25)), delta_pos);
-		((global::UnityEngine.Component)(this)).transform.position = ((global::UnityEngine.Vector3)(delta_pos));
-		((global::UnityEngine.Component)(this)).transform.LookAt( new global::UnityEngine.Vector3((0), (0), (0)) );
+		this.transform.position = ((global::UnityEngine.Vector3)(delta_pos));
+		this.transform.LookAt( new global::UnityEngine.Vector3((0), (0), (0)) );
 	}
 	
 	public  global::System.Collections.IEnumerator updateHeight()
 	{
 		if( global::UnityEngine.Input.GetKey( "q" ) )
 		{
-			yield return this.StartCoroutine_Auto( this.adjustCameraHeight( ((float)(0.1F * -1)) ) );
+			yield return this.StartCoroutine_Auto( this.adjustCameraHeight( 0.1F * -1 ) );
 		}
 		else
 		{
 			if( global::UnityEngine.Input.GetKey( "e" ) )
 			{
-				yield return this.StartCoroutine_Auto( this.adjustCameraHeight( ((float)0.1F) ) );
+				yield return this.StartCoroutine_Auto( this.adjustCameraHeight( 0.1F ) );
 			}
 		}
 	}

@@ -46,11 +46,11 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 		}
 		// Falling below y = -30 ends the run once: gameFail gates both this block and further
 		// input, so the world music stops and the fail sound plays a single time.
-		if( ( ((global::UnityEngine.Component)(this)).transform.position.y < -30 && global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator( this.gameFail, 0 ) ) )
+		if( ( this.transform.position.y < -30 && global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator( this.gameFail, 0 ) ) )
 		{
 			this.gameFail = 1;
 			global::UnityScript.Lang.UnityRuntimeServices.Invoke( global::Boo.Lang.Runtime.RuntimeServices.GetProperty( this.myGame, "audio" ), "Stop", new object[]{}, typeof(global::UnityEngine.MonoBehaviour) );
-			((global::UnityEngine.Component)(this)).audio.Play();
+			this.audio.Play();
 		}
 	}
 	
@@ -61,8 +61,8 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 	public  void restartGame()
 	{
 		this.gameFail = 0;
-		((global::UnityEngine.Component)(this)).transform.position = new global::UnityEngine.Vector3((4), (3), (4));
-		((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.velocity = new global::UnityEngine.Vector3((0), (0), (0));
+		this.transform.position = new global::UnityEngine.Vector3((4), (3), (4));
+		this.transform.rigidbody.velocity = new global::UnityEngine.Vector3((0), (0), (0));
 	}
 	
 	public  global::System.Collections.IEnumerator updatePosition()
@@ -80,13 +80,13 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 		}
 		if( global::UnityEngine.Input.GetKey( "left" ) )
 		{
-			yield return this.StartCoroutine_Auto( this.turn( ((float)(0.5F * -1)) ) );
+			yield return this.StartCoroutine_Auto( this.turn( 0.5F * -1 ) );
 		}
 		else
 		{
 			if( global::UnityEngine.Input.GetKey( "right" ) )
 			{
-				yield return this.StartCoroutine_Auto( this.turn( ((float)0.5F) ) );
+				yield return this.StartCoroutine_Auto( this.turn( 0.5F ) );
 			}
 		}
 	}
@@ -96,14 +96,14 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 	/// </summary>
 	public  global::System.Collections.IEnumerator step( object step_size )
 	{
-		global::UnityEngine.Vector3 position = ((global::UnityEngine.Component)(this)).transform.position;
-		((global::UnityEngine.Component)(this)).transform.LookAt( global::UnityEngine.GameObject.Find( "block_2" ).transform );
+		global::UnityEngine.Vector3 position = this.transform.position;
+		this.transform.LookAt( global::UnityEngine.GameObject.Find( "block_2" ).transform );
 		// Facing block_2 first makes the yaw point toward it; the factor converts degrees to
 		// radians.
-		float yaw = ((global::UnityEngine.Component)(this)).transform.eulerAngles.y * 0.0174532924F;
+		float yaw = this.transform.eulerAngles.y * global::UnityEngine.Mathf.Deg2Rad;
 		// Ray starts one unit above the ball's centre and reaches 4 units down; hit[0] is read
 		// without checking that anything was hit.
-		this.hit = global::UnityEngine.Physics.RaycastAll( new global::UnityEngine.Vector3(position.x, (float)(position.y + 1), position.z), ((global::UnityEngine.Vector3)(-global::UnityEngine.Vector3.up)), ((float)(4)) );
+		this.hit = global::UnityEngine.Physics.RaycastAll( new global::UnityEngine.Vector3(position.x, position.y + 1, position.z), -global::UnityEngine.Vector3.up, 4 );
 		if( this.hit[ 0 ].distance > 0 )
 		{
 			if( global::UnityEngine.Vector3.Angle( this.hit[ 0 ].normal, global::UnityEngine.Vector3.up ) > this.slide_angle )
@@ -120,7 +120,7 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 		}
 		if( ( global::Boo.Lang.Runtime.RuntimeServices.ToBool( global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_LessThan", ((object)(this.slide)), ((object)(1)) ) ) && ( this.hit[ 0 ].distance < 1.5 && this.hit[ 0 ].distance > 1 ) ))
 		{
-			this.vert = new global::UnityEngine.Vector3(global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(global::Boo.Lang.Runtime.RuntimeServices.InvokeUnaryOperator( "op_UnaryNegation", step_size ))), ((object)(global::UnityEngine.Mathf.Sin( yaw ))) )), ((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.velocity.y, global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(global::Boo.Lang.Runtime.RuntimeServices.InvokeUnaryOperator( "op_UnaryNegation", step_size ))), ((object)(global::UnityEngine.Mathf.Cos( yaw ))) )));
+			this.vert = new global::UnityEngine.Vector3(global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(global::Boo.Lang.Runtime.RuntimeServices.InvokeUnaryOperator( "op_UnaryNegation", step_size ))), ((object)(global::UnityEngine.Mathf.Sin( yaw ))) )), this.transform.rigidbody.velocity.y, global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(global::Boo.Lang.Runtime.RuntimeServices.InvokeUnaryOperator( "op_UnaryNegation", step_size ))), ((object)(global::UnityEngine.Mathf.Cos( yaw ))) )));
 		}
 		global::UnityEngine.Debug.Log( this.vert );
 		yield return new global::UnityEngine.WaitForSeconds( 0.01F );
@@ -129,15 +129,15 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 	public  global::System.Collections.IEnumerator turn( object deg )
 	{
 		global::UnityEngine.Vector3 sideAxis = new global::UnityEngine.Vector3((0), (0), (0));
-		global::UnityEngine.Vector3 position = ((global::UnityEngine.Component)(this)).transform.position;
-		this.hit = global::UnityEngine.Physics.RaycastAll( new global::UnityEngine.Vector3(position.x, (float)(position.y + 1), position.z), ((global::UnityEngine.Vector3)(-global::UnityEngine.Vector3.up)), ((float)(4)) );
+		global::UnityEngine.Vector3 position = this.transform.position;
+		this.hit = global::UnityEngine.Physics.RaycastAll( new global::UnityEngine.Vector3(position.x, position.y + 1, position.z), -global::UnityEngine.Vector3.up, 4 );
 		if( this.hit[ 0 ].distance > 0 )
 		{
 			sideAxis = global::UnityEngine.Vector3.Cross( new global::UnityEngine.Vector3(position.x, position.y, position.z), this.hit[ 0 ].normal );
 			sideAxis.Normalize();
 		}
-		position = ((global::UnityEngine.Component)(this)).transform.position;
-		((global::UnityEngine.Component)(this)).transform.LookAt( global::UnityEngine.GameObject.Find( "block_2" ).transform );
+		position = this.transform.position;
+		this.transform.LookAt( global::UnityEngine.GameObject.Find( "block_2" ).transform );
 		this.horizon = new global::UnityEngine.Vector3(global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(deg)), ((object)(15)) ))), ((object)(sideAxis.x)) )), global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(deg)), ((object)(15)) ))), ((object)(sideAxis.y)) )), global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_Multiply", ((object)(deg)), ((object)(15)) ))), ((object)(sideAxis.z)) )));
 		yield return new global::UnityEngine.WaitForSeconds( 0.01F );
 	}
@@ -150,8 +150,8 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 	{
 		int forwardInput = 0;
 		int turnInput = 0;
-		float stepSpeed = ((float)14);
-		float turnAmount = ((float)0);
+		float stepSpeed = 14;
+		float turnAmount = 0;
 		if( global::UnityEngine.Input.GetKey( "up" ) )
 		{
 			forwardInput = 1;
@@ -186,10 +186,10 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 		global::UnityEngine.Vector3 position;
 		if( ( forwardInput == 1 || forwardInput == 2 ) )
 		{
-			position = ((global::UnityEngine.Component)(this)).transform.position;
-			((global::UnityEngine.Component)(this)).transform.LookAt( global::UnityEngine.GameObject.Find( "block_2" ).transform );
-			float yaw = ((global::UnityEngine.Component)(this)).transform.eulerAngles.y * 0.0174532924F;
-			this.hit = global::UnityEngine.Physics.RaycastAll( new global::UnityEngine.Vector3(position.x, (float)(position.y + 1), position.z), ((global::UnityEngine.Vector3)(-global::UnityEngine.Vector3.up)), ((float)(4)) );
+			position = this.transform.position;
+			this.transform.LookAt( global::UnityEngine.GameObject.Find( "block_2" ).transform );
+			float yaw = this.transform.eulerAngles.y * global::UnityEngine.Mathf.Deg2Rad;
+			this.hit = global::UnityEngine.Physics.RaycastAll( new global::UnityEngine.Vector3(position.x, position.y + 1, position.z), -global::UnityEngine.Vector3.up, 4 );
 			// Ground steeper than slide_angle (60 degrees) sets slide, which blocks forward force
 			// so the ball slides instead of climbing.
 			if( ( this.hit.Length > 0 && this.hit[ 0 ].distance > 0 ) )
@@ -197,36 +197,36 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 				if( global::UnityEngine.Vector3.Angle( this.hit[ 0 ].normal, global::UnityEngine.Vector3.up ) > this.slide_angle )
 				{
 					this.slide = 1;
-					((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.freezeRotation = false;
+					this.transform.rigidbody.freezeRotation = false;
 				}
 				else
 				{
 					this.slide = 0;
-					((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.freezeRotation = true;
+					this.transform.rigidbody.freezeRotation = true;
 				}
 				// Zeroes the x, y and z quaternion parts one at a time, each written back before
 				// the next read.
-				global::UnityEngine.Quaternion rotationX = ((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.rotation;
+				global::UnityEngine.Quaternion rotationX = this.transform.rigidbody.rotation;
 				rotationX.x = 0;
-				((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.rotation = rotationX;
-				global::UnityEngine.Quaternion rotationY = ((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.rotation;
+				this.transform.rigidbody.rotation = rotationX;
+				global::UnityEngine.Quaternion rotationY = this.transform.rigidbody.rotation;
 				rotationY.y = 0;
-				((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.rotation = rotationY;
-				global::UnityEngine.Quaternion rotationZ = ((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.rotation;
+				this.transform.rigidbody.rotation = rotationY;
+				global::UnityEngine.Quaternion rotationZ = this.transform.rigidbody.rotation;
 				rotationZ.z = 0;
-				((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.rotation = rotationZ;
+				this.transform.rigidbody.rotation = rotationZ;
 			}
 			// Force is applied only on gentle ground when the hit lies 0.5 to 1.5 below the ray
 			// origin, i.e. the ball is roughly resting on a surface.
 			if( ( global::Boo.Lang.Runtime.RuntimeServices.ToBool( global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator( "op_LessThan", ((object)(this.slide)), ((object)(1)) ) ) && ( this.hit.Length > 0 && this.hit[ 0 ].distance < 1.5 && this.hit[ 0 ].distance > 0.5 ) ))
 			{
-				moveForce = new global::UnityEngine.Vector3((float)(stepSpeed * -1 * global::UnityEngine.Mathf.Sin(yaw)), (float)(0), (float)(stepSpeed * -1 * global::UnityEngine.Mathf.Cos(yaw)));
+				moveForce = new global::UnityEngine.Vector3(stepSpeed * -1 * global::UnityEngine.Mathf.Sin(yaw), 0, stepSpeed * -1 * global::UnityEngine.Mathf.Cos(yaw));
 			}
 		}
 		if( ( turnInput == 3 || turnInput == 4 ) )
 		{
-			position = ((global::UnityEngine.Component)(this)).transform.position;
-			this.hit = global::UnityEngine.Physics.RaycastAll( new global::UnityEngine.Vector3(position.x, (float)(position.y + 1), position.z), ((global::UnityEngine.Vector3)(-global::UnityEngine.Vector3.up)), ((float)(4)) );
+			position = this.transform.position;
+			this.hit = global::UnityEngine.Physics.RaycastAll( new global::UnityEngine.Vector3(position.x, position.y + 1, position.z), -global::UnityEngine.Vector3.up, 4 );
 			if( ( this.hit.Length > 0 && this.hit[ 0 ].distance > 0 ) )
 			{
 				// Side axis is perpendicular both to the ball's position from the origin and to
@@ -237,7 +237,7 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 			if( ( this.hit.Length > 0 && this.hit[ 0 ].distance < 1.5 && this.hit[ 0 ].distance > 0.5 ) )
 			{
 				// x is scaled by 45 and y and z by 35; y is later dropped from the total.
-				turnForce = new global::UnityEngine.Vector3((float)(turnAmount * 45 * sideAxis.x), (float)(turnAmount * 35 * sideAxis.y), (float)(turnAmount * 35 * sideAxis.z));
+				turnForce = new global::UnityEngine.Vector3(turnAmount * 45 * sideAxis.x, turnAmount * 35 * sideAxis.y, turnAmount * 35 * sideAxis.z);
 			}
 			if( this.hit.Length > 0 )
 			{
@@ -246,9 +246,9 @@ public class PlayerControl : UnityEngine.MonoBehaviour
 		}
 		// Vertical parts of both forces are dropped so input never lifts the ball; the sum is then
 		// scaled by 7, e.g. a full forward push of 14 becomes 98.
-		global::UnityEngine.Vector3 totalForce = new global::UnityEngine.Vector3(turnForce.x, (float)(0), turnForce.z) + new global::UnityEngine.Vector3(moveForce.x, (float)(0), moveForce.z);
+		global::UnityEngine.Vector3 totalForce = new global::UnityEngine.Vector3(turnForce.x, 0, turnForce.z) + new global::UnityEngine.Vector3(moveForce.x, 0, moveForce.z);
 		global::UnityEngine.Debug.Log( global::Boo.Lang.Runtime.RuntimeServices.op_Addition( "combined", ((object)(totalForce)) ) );
-		((global::UnityEngine.Component)(((global::UnityEngine.Component)(this)).transform)).rigidbody.AddForce( ((float)(7)) * new global::UnityEngine.Vector3((float)totalForce.x, (float)totalForce.y, (float)totalForce.z) );
+		this.transform.rigidbody.AddForce( 7 * totalForce );
 		yield return new global::UnityEngine.WaitForSeconds( 0.01F );
 	}
 }
